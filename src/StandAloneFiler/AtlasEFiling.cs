@@ -206,10 +206,10 @@ namespace Syvetix.StandAloneFiler
 						}
 						else
 						{
-							var type = Type.Contains("1099");
-							var mediaType = type ? CrmMagMediaType : CrmSubType;
+							var typeIs1099 = Type.Contains("1099");
+							var mediaType = typeIs1099 ? CrmMagMediaType : CrmSubType;
 							var subType = "";
-							if (type)
+							if (typeIs1099)
 							{
 								subType = (CrmSubType ?? "").Length > 0 ? "(" + CrmSubType + ")" : "";
 							}
