@@ -27,9 +27,9 @@ namespace Syvetix.StandAloneFiler
 				}
 			}
 
-			var xmlBytes = ZipUtils.ZipFile(DataProviderToXml.GetXmlFile(dataProvider, eFiling.Jurisdiction, eFiling.Type), "out.xml");
+			var zipBytes = ZipUtils.ZipFile(DataProviderToXml.GetXmlFile(dataProvider, eFiling.Jurisdiction, eFiling.Type), "out.xml");
 
-			File.WriteAllBytes(file, xmlBytes);
+			File.WriteAllBytes(file, zipBytes);
 		}
 
 		public static void WriteAtlasEFilingXmlFile(AtlasEFiling eFiling, string outputDirectory)
